@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+[System.Serializable]
+public class GPServices : MonoBehaviour
+{
+    public virtual void Start() { }
+    public virtual void Update() { }
+    public virtual void Awake() { }
+    public virtual void Main() { }
+}
