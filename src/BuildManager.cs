@@ -108,7 +108,7 @@ public class BuildManager : MonoBehaviour
         if (lineCount > 3)
         {
             errorText.text = "<color=" + textColor + ">" + error + "</color>";
-            lineCount = 0;
+            lineCount = 1;
         }
         else
         {

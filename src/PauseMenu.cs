@@ -83,7 +83,7 @@ public class PauseMenu : MonoBehaviour {
 		if (disableGridCB.isOn) 
 		{		
 			//Loop through all the nodes
-			for (int i = 0; i < PathNodes.nodes.Length - 1; i++) {
+			for (int i = 0; i < PathNodes.nodes.Length; i++) {
 				if (PathNodes.nodes [i].gameObject.GetComponent<Renderer> ().material.name == "grassborder (Instance)") {
 					PathNodes.nodes [i].gameObject.GetComponent<Renderer> ().material = groundBorder;
 				}
@@ -92,7 +92,7 @@ public class PauseMenu : MonoBehaviour {
 		else if(!disableGridCB.isOn)
 		{
 			//Loop through all the nodes
-			for (int i = 0; i < PathNodes.nodes.Length - 1; i++) {
+			for (int i = 0; i < PathNodes.nodes.Length; i++) {
 				if (PathNodes.nodes [i].gameObject.GetComponent<Renderer> ().material.name == "GroundBorder (Instance)") {
 					PathNodes.nodes [i].gameObject.GetComponent<Renderer> ().material = grassBorder;
 				}
