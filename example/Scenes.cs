@@ -139,11 +139,6 @@ public static class Scenes
 		Add<BuilderSelect>("BuilderSelect").sceneFader = fader;
 	}
 
-	static GameObject Effect(string name)
-	{
-		return GameObject.Prefab(name);
-	}
-
 	static GameObject BulletPrefab(string name, float damage, float speed, float explosionRadius)
 	{
 		GameObject p = GameObject.Prefab(name);
@@ -151,7 +146,7 @@ public static class Scenes
 		b.damage = damage;
 		b.speed = speed;
 		b.explosionRadius = explosionRadius;
-		b.impactEffect = Effect("BulletImpact");
+		b.impactEffect = GameObject.Prefab("BulletImpact");
 		return p;
 	}
 
@@ -195,7 +190,7 @@ public static class Scenes
 				t.lightDamage = (int)(50 * up);
 				t.explosiveRadius = 8;
 				t.lightFlash = Obj("LightFlash", p.transform, false);
-				t.lightEffect = Effect("LightEffect");
+				t.lightEffect = GameObject.Prefab("LightEffect");
 				break;
 		}
 		return p;
@@ -209,9 +204,9 @@ public static class Scenes
 		Enemy e = EnemyObject(p, speed, health, worth);
 		e.isAirUnit = air;
 		e.isBoss = boss;
-		e.deathEffect = Effect("DeathEffect");
-		e.burnEffect = Effect("BurnEffect");
-		e.poisonEffect = Effect("PoisonEffect");
+		e.deathEffect = GameObject.Prefab("DeathEffect");
+		e.burnEffect = GameObject.Prefab("BurnEffect");
+		e.poisonEffect = GameObject.Prefab("PoisonEffect");
 		p.AddComponent<EnemyMovement>();
 		p.AddComponent<Collider>().size = new Vector3(2, 2, 2);
 		return p;
@@ -307,8 +302,8 @@ public static class Scenes
 		BuildManager build = master.AddComponent<BuildManager>();
 		build.line = master.AddComponent<LineRenderer>();
 		build.line.enabled = false;
-		build.buildEffect = Effect("BuildEffect");
-		build.sellEffect = Effect("SellEffect");
+		build.buildEffect = GameObject.Prefab("BuildEffect");
+		build.sellEffect = GameObject.Prefab("SellEffect");
 		build.nodeUI = nodeUI;
 		build.turretDamageInfo = damageInfo;
 		build.errorText = console;
