@@ -61,7 +61,7 @@ namespace Pathfinding
 				}
 		}
 
-		void Scan(GraphNode node)
+		internal void Scan(GraphNode node)
 		{
 			node.walkable = true;
 			foreach (Collider c in Physics.OverlapSphere(node.position, 0.4f * nodeSize))
@@ -187,7 +187,7 @@ namespace Pathfinding
 			GridGraph graph = AstarPath.active.data.gridGraph;
 			List<GraphNode> changed = graph.InBounds(guo.bounds);
 			List<bool> before = changed.ConvertAll(n => n.walkable);
-			graph.Rescan(guo.bounds);
+			foreach (GraphNode n in changed) graph.Scan(n);
 			bool connected = graph.Search(node1, node2) != null;
 			if (!connected || alwaysRevert)
 				for (int i = 0; i < changed.Count; i++) changed[i].walkable = before[i];
