@@ -25,7 +25,7 @@ public class Enemy : MonoBehaviour
     [Header("Unity Stuff")]
     public Image healthBar;
     [System.NonSerialized]
-    public static bool reachedEnd;
+    public bool reachedEnd;
 
     public virtual void Start()
     {

@@ -73,7 +73,7 @@ public class EnemyMovement : MonoBehaviour
             PlayerStats.Lives -= 1;
             buildManager.AddToConsole("1 Life Lost", "red");
         }
-        Enemy.reachedEnd = true;
+        enemy.reachedEnd = true;
         Destroy(gameObject);
         WaveSpawner.EnemiesAlive--;
     }

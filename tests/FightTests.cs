@@ -75,6 +75,15 @@ public class FightTests
 	}
 
 	[Fact]
+	public void PoisonStillHurtsOnceAnotherEnemyHasReachedTheEnd()
+	{
+		Enemy[] walkers = Fight(1, "SelectPoisonDart", 2);
+		walkers[1].GetComponent<EnemyMovement>().EndPath();
+		Until(() => (100 - walkers[0].health) % 20 == 10, 5);
+		Assert.Equal(10, (100 - walkers[0].health) % 20);
+	}
+
+	[Fact]
 	public void AnElectricTurretShootsEveryEnemyInRange()
 	{
 		Fight(5, "SelectElectricTurret", 2);

@@ -31,7 +31,6 @@ static class Play
 		Time.timeScale = 1;
 		WaveSpawner.healthMultiplier = 1;
 		WaveSpawner.EnemiesAlive = 0;
-		Enemy.reachedEnd = false;
 		BuildManager.beingDragged = false;
 		Capture(() => Program.Start(touch));
 	}
