@@ -22,7 +22,8 @@ public static class Program
 		Input.touchSupported = touch;
 		Scenes.Register();
 		SceneManager.LoadScene("MainMenu");
-		PlayerLoop.RunFrame();
+		PlayerLoop.RunFrame(); // loads the scene
+		PlayerLoop.RunFrame(); // runs its Start methods, as Unity does before the player's first frame
 	}
 
 	public static void Run(string line)

@@ -54,9 +54,9 @@ public class MenuTests
 	{
 		Menu();
 		ModesUIButtonController modes = Get<ModesUIButtonController>("ModesController");
+		Assert.Equal(modes.pressedColor, modes.survivalButton.colors.normalColor);
 		Run("send ModesController SelectDefault");
 		Assert.True(Active("ModesPanel") && Active("SurvivalMode"));
-		Assert.Equal(modes.pressedColor, modes.survivalButton.colors.normalColor);
 		foreach (string mode in new[] { "Timed", "Nightmare", "Duel", "Survival" })
 		{
 			Run("send ModesController Select" + mode);
