@@ -56,7 +56,7 @@ public class LinePath : MonoBehaviour {
 	public virtual void  DrawPathOriginal () {
 		
 		if (path == null || pathComplete){ return;}
-		if (currentWaypoint >= path.vectorPath.Count){GetNextWayPoint();}
+		if (currentWaypoint >= path.vectorPath.Count){path = null; GetNextWayPoint(); return;}
 
 		if (!pathComplete){
 			an.positionCount++;
@@ -81,7 +81,7 @@ public class LinePath : MonoBehaviour {
 
 	public virtual void  DrawPath () {
 		
-		if (currentWaypoint >= path.vectorPath.Count){GetNextWayPoint(); return;}
+		if (currentWaypoint >= path.vectorPath.Count){path = null; GetNextWayPoint(); return;}
 
 		an.positionCount++;
 		an.SetPosition(lineIdx, path.vectorPath[currentWaypoint]);

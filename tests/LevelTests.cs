@@ -144,10 +144,14 @@ public class LevelTests
 		Vector3 end = preview.GetPosition(preview.positionCount - 1), onPath = preview.GetPosition(2);
 		Assert.Equal(new Vector3(-28, 1, 52), end);
 		Build("SelectStandardTurrett", "Node_" + (onPath.x + 28) / 4 + "_" + (onPath.z - 12) / 4);
+		LinePath drawer = Get<LinePath>("EnemyPath");
+		Until(() => drawer.path != null && drawer.currentWaypoint == drawer.path.vectorPath.Count, 1);
+		drawer.Update(); drawer.Update(); drawer.Update(); // frames in which the next segment is still being computed
 		Run("wait 3");
 		Vector3[] redrawn = Enumerable.Range(0, preview.positionCount).Select(preview.GetPosition).ToArray();
 		Assert.DoesNotContain(onPath, redrawn);
 		Assert.Equal(end, redrawn.Last());
+		Assert.Contains(Waypoints.points[1].position, redrawn);
 		string output = Run("send GameMaster SkipCountDown", "wait 2.5");
 		Assert.Contains("play GameStartSound", output);
 		Assert.Equal(3, WaveSpawner.EnemiesAlive + (PlayerStats.Money - 300) / 50);
