@@ -143,8 +143,8 @@ public class BuildManager : MonoBehaviour
 
     public virtual void CreatePoints(Node node, float range)
     {
-        float x = default(float);
-        float z = default(float);
+        float x;
+        float z;
         float angle = 20f;
         for (int i = 0; i < (segments + 1); i++)
         {
@@ -179,7 +179,7 @@ public class BuildManager : MonoBehaviour
         {
             curHoveredNode.buildTurret();
         }
-        this.Shop.gameObject.transform.localScale = new Vector3((float)1, (float)1, (float)1);
+        this.Shop.gameObject.transform.localScale = new Vector3(1, 1, 1);
         cancelDragUI.SetActive(false);
     }
 

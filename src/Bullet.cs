@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour
     {
         GameObject effect = Instantiate(impactEffect, transform.position, transform.rotation);
         Destroy(effect, 2f);
-        if (explosionRadius > (float)0)
+        if (explosionRadius > 0f)
         {
             Explode();
         }
@@ -66,10 +66,8 @@ public class Bullet : MonoBehaviour
     public virtual void Explode()
     {
         Collider[] colliders = Physics.OverlapSphere(transform.position, explosionRadius);
-        Collider[] enumerator = colliders;
-        for (int i = 0, j = enumerator.Length; i < j; i++)
+        foreach (Collider collider in colliders)
         {
-            Collider collider = enumerator[i];
             if (collider.tag == "Enemy")
             {
                 Damage(collider.transform);

@@ -86,15 +86,13 @@ public class CameraController : MonoBehaviour
                 }
                 else
                 {
-                    float currentlyDistance = Vector2.Distance(currentZoomPositions[0], currentZoomPositions[1]);
+                    float currentDistance = Vector2.Distance(currentZoomPositions[0], currentZoomPositions[1]);
                     float lastDistance = Vector2.Distance(lastZoomPositions[0], lastZoomPositions[1]);
-                    float delta = currentlyDistance - lastDistance;
+                    float delta = currentDistance - lastDistance;
                     if (delta != 0)
                     {
                         Vector3 position = transform.position;
-                        float y = position.y;
-                        y -= delta * zoomTouchSpeed * Time.deltaTime;
-                        position.y = y;
+                        position.y -= delta * zoomTouchSpeed * Time.deltaTime;
                         position.y = Mathf.Clamp(position.y, minY, maxY);
                         position.x = Mathf.Clamp(position.x, minX, maxX);
                         position.z = Mathf.Clamp(position.z, minZ, maxZ);

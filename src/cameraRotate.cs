@@ -18,9 +18,9 @@ public class cameraRotate : MonoBehaviour
         transform.RotateAround(Vector3.zero, Vector3.up, rotationVelocity.x);
         rotationVelocity = Vector2.Lerp(rotationVelocity, Vector2.zero, (Time.deltaTime * 10));
         Vector3 clampedPosition = transform.position;
-        clampedPosition.y = Mathf.Clamp(clampedPosition.y, (float)-5, (float)10);
+        clampedPosition.y = Mathf.Clamp(clampedPosition.y, -5f, 10f);
         transform.position = clampedPosition;
-        transform.LookAt(new Vector3((float)0, (float)1, (float)0));
+        transform.LookAt(new Vector3(0f, 1f, 0f));
     }
 
     public virtual void Main() { }
