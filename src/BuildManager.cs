@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class BuildManager : MonoBehaviour
@@ -42,7 +41,7 @@ public class BuildManager : MonoBehaviour
     {
         get
         {
-            return !RuntimeServices.EqualityOperator(turretToBuild, null);
+            return turretToBuild != null;
         }
     }
 
@@ -50,7 +49,7 @@ public class BuildManager : MonoBehaviour
     {
         get
         {
-            return !RuntimeServices.EqualityOperator(turretToBuild, null) && !(PlayerStats.Money < turretToBuild.cost);
+            return turretToBuild != null && !(PlayerStats.Money < turretToBuild.cost);
         }
     }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 
 [System.Serializable]
@@ -22,18 +21,10 @@ public class CharacterCreation : MonoBehaviour
     {
         models = new List<GameObject>();
         turretsToUse = new List<int>();
-        Transform modelTransform;
-        System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
-        while (enumerator.MoveNext())
+        foreach (Transform modelTransform in transform)
         {
-            object item = enumerator.Current;
-            if (!(item is Transform))
-                item = RuntimeServices.Coerce(item, typeof(Transform));
-            modelTransform = (Transform)item;
             models.Add(modelTransform.gameObject);
-            UnityRuntimeServices.Update(enumerator, modelTransform);
             modelTransform.gameObject.SetActive(false);
-            UnityRuntimeServices.Update(enumerator, modelTransform);
         }
         models[selectionIdx].SetActive(true);
     }

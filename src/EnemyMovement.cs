@@ -1,7 +1,6 @@
 using UnityEngine;
 using Pathfinding;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 [RequireComponent(typeof(Enemy))]
 [System.Serializable]
@@ -27,7 +26,7 @@ public class EnemyMovement : MonoBehaviour
 
     public virtual void Update()
     {
-        if (RuntimeServices.EqualityOperator(path, null)) return;
+        if (path == null) return;
 
         if (currentWaypoint >= path.vectorPath.Count)
         {
