@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class WaveSpawner : MonoBehaviour
 {
 	public Transform enemyPrefab;
-	public float timeBetweenWaves;
+	public float timeBetweenWaves = 5.5f;
 	public static int EnemiesAlive;
 	public Wave[] waves;
 	public BuildManager buildManager;
@@ -15,19 +15,13 @@ public class WaveSpawner : MonoBehaviour
 	public GameObject waveInfoGO, buildPhase;
 	public static float healthMultiplier = 1;
 	
-	private float countDown;
+	private float countDown = 28.0f;
 	private int waveIndex;
 	public Transform spawnPoint;
 	private bool allEnemiesCreated = true;
 	public GameObject shop, StartWaveButton, StartWaveBorder, enemyPath;
 	public AudioMaster audioMaster;
 	public Text waveCountdownText;
-	
-	public WaveSpawner() {
-		this.timeBetweenWaves = 5.5f;
-		this.countDown = 28.0f;
-		this.allEnemiesCreated = true;
-	}
 	
 	public virtual void Start () {
 		this.buildManager = BuildManager.instance;
