@@ -61,6 +61,4 @@ public class AudioMaster : MonoBehaviour
     {
         PlayAudio(buttonSound);
     }
-
-    public virtual void Main() { }
 }

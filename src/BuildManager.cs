@@ -181,6 +181,4 @@ public class BuildManager : MonoBehaviour
         this.Shop.gameObject.transform.localScale = new Vector3(1, 1, 1);
         cancelDragUI.SetActive(false);
     }
-
-    public virtual void Main() { }
 }

@@ -39,6 +39,4 @@ public class BuilderSelect : MonoBehaviour
     {
         sceneFader.FadeTo(mainMenu);
     }
-
-    public virtual void Main() { }
 }

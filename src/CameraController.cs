@@ -137,6 +137,4 @@ public class CameraController : MonoBehaviour
         pos.z = Mathf.Clamp(pos.z, minZ, maxZ);
         transform.position = pos;
     }
-
-    public virtual void Main() { }
 }

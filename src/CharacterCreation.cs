@@ -70,6 +70,4 @@ public class CharacterCreation : MonoBehaviour
     public virtual void Play()
     {
     }
-
-    public virtual void Main() { }
 }

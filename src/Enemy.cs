@@ -113,6 +113,4 @@ public class Enemy : MonoBehaviour
             isPoisoned = false;
         }
     }
-
-    public virtual void Main() { }
 }

@@ -85,6 +85,4 @@ public class EnemyMovement : MonoBehaviour
             currentWaypoint = 0;
         }
     }
-
-    public virtual void Main() { }
 }

@@ -7,5 +7,4 @@ public class GPServices : MonoBehaviour
     public virtual void Start() { }
     public virtual void Update() { }
     public virtual void Awake() { }
-    public virtual void Main() { }
 }

@@ -22,6 +22,4 @@ public class cameraRotate : MonoBehaviour
         transform.position = clampedPosition;
         transform.LookAt(new Vector3(0f, 1f, 0f));
     }
-
-    public virtual void Main() { }
 }
